@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.U2D;
+using UnityEngine.Networking;
+ 
+/// <summary>
+/// Keeps a URL set in the inspector; OnGUI draws nothing.
+/// </summary>
+public class Demo : MonoBehaviour {
+    [SerializeField]
+    private string URL;
+
+    void OnGUI() {
+    }
+}
