@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BrilliantBingo.Code.Infrastructure.Views;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
@@ -71,7 +70,7 @@ public class table_num : MonoBehaviour
         NetworkUtility.Instance.UserlistCall = false;
         // Shared static counters are reset for the new round before the board is built.
         tickets.array_val = 0;
-        BingoBallView.array_val = 0;
+        BallMove.array_val = 0;
         // instance is assigned before the board loop and coroutine, both of which reach the board
         // through it.
         instance = this;
