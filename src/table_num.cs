@@ -71,6 +71,7 @@ public class table_num : MonoBehaviour
         // Shared static counters are reset for the new round before the board is built.
         tickets.array_val = 0;
         BallMove.array_val = 0;
+        System.Array.Clear(BallMove.num_array, 0, BallMove.num_array.Length);
         // instance is assigned before the board loop and coroutine, both of which reach the board
         // through it.
         instance = this;
