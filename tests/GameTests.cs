@@ -233,4 +233,18 @@ public class GameTests : HostTest
         Assert.True(Shown("btn_on"));
         Assert.Contains("OpenURL", Do("key escape", "click RateNow"));
     }
+
+    [Fact]
+    public void GameScene_UpdateChipsThenRetryBackToTheMenu()
+    {
+        Do("click _pratice");
+        Me.chips = 1234;
+        Do("click UpdateChips");
+        Assert.Equal(1234, PlayerPrefs.GetInt("chips"));
+        Do("net off", "wait 1");
+        Assert.True(Shown("InternetErrorPanel"));
+        Do("net on", "click RetryConnection");
+        Assert.Equal("MenuScene", Engine.ActiveScene);
+        Assert.Equal("1234", Text("menuscenechipstext"));
+    }
 }
