@@ -122,6 +122,8 @@ public class MenuScript : MonoBehaviour
 
     public void GenerateFilterPanel()
     {
+        // Keeps option 0 (no choice) and drops the options of the last opening.
+        foreach (Dropdown date in new Dropdown[] { SDay, SMonth, SYear, EDay, EMonth, EYear }) { date.options.RemoveRange(1, date.options.Count - 1); }
         StartDateGenerater();
         EndDateGenerater();
     }
@@ -291,10 +293,10 @@ public class MenuScript : MonoBehaviour
     {
         // Checks run in this order: wds must be the string "true", then the amount must be at
         // least 500 and no more than the stored chips. For example, 600 with 450 chips is rejected
-        // as insufficient. int.Parse throws on an empty or non-numeric field.
+        // as insufficient. An empty field is below the minimum; int.Parse throws on a non-numeric one.
         if (PlayerPrefs.GetString("wds")== "true")
         {
-            if (int.Parse(wd_chips.text) >= 500)
+            if (wd_chips.text != string.Empty && int.Parse(wd_chips.text) >= 500)
             {
                 if (int.Parse(wd_chips.text) <= PlayerPrefs.GetInt("chips"))
                 {
@@ -326,7 +328,7 @@ public class MenuScript : MonoBehaviour
         // Same checks as PayPal; only the type tag and the panel differ.
         if (PlayerPrefs.GetString("wds") == "true")
         {
-            if (int.Parse(wd_chips.text) >= 500)
+            if (wd_chips.text != string.Empty && int.Parse(wd_chips.text) >= 500)
             {
                 if (int.Parse(wd_chips.text) <= PlayerPrefs.GetInt("chips"))
                 {
@@ -390,12 +392,12 @@ public class MenuScript : MonoBehaviour
         if (SDay.value != 0 && SMonth.value != 0 && SYear.value != 0 && EDay.value != 0 && EMonth.value != 0 && EYear.value != 0)
         {           
             // Reads the caption label in child 0, not the option list. Numbers are not
-            // zero-padded, so day 5 and month 3 give "Y-3-5 23:59:59".
+            // zero-padded, so a start on day 5 of month 3 gives "Y-3-5 00:00:00".
             string stD = SDay.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
             string stM = SMonth.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
             string stY = SYear.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
 
-            string startdate = stY + "-" + stM + "-" + stD + " 23:59:59";
+            string startdate = stY + "-" + stM + "-" + stD + " 00:00:00";
 
 
             string enD = EDay.gameObject.transform.GetChild(0).gameObject.GetComponent<Text>().text;
@@ -419,7 +421,7 @@ public class MenuScript : MonoBehaviour
     }
     
     /// <summary>
-    /// Options are appended, not replaced, so each call adds another full set. Years run from 1980
+    /// Options are appended after those GenerateFilterPanel keeps. Years run from 1980
     /// to 2050.
     /// </summary>
     public void StartDateGenerater()
@@ -445,7 +447,7 @@ public class MenuScript : MonoBehaviour
 
     public void EndDateGenerater()
     {
-        string z = DateTime.Now.ToString();
+        string z = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         string m, d, y;
         if (z.Length == 20)
@@ -462,13 +464,13 @@ public class MenuScript : MonoBehaviour
         }
 
 
-        for (int i = 1; i <= int.Parse(m); i++)
+        for (int i = 1; i <= int.Parse(d); i++)
         {
             Dropdown.OptionData data = new Dropdown.OptionData("" + i);
             EDay.options.Add(data);
         }
 
-        for (int i = 1; i <= int.Parse(d); i++)
+        for (int i = 1; i <= int.Parse(m); i++)
         {
             Dropdown.OptionData data = new Dropdown.OptionData("" + i);
             EMonth.options.Add(data);

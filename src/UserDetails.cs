@@ -27,20 +27,20 @@ public class UserDetails : MonoBehaviour {
 
 	public IEnumerator LoadUsersImage(string ImageUrl,GameObject Pic)
 		{
-		WWW www = new WWW(ImageUrl);
+		using (WWW www = new WWW(ImageUrl)) {
 
         yield return www;
 		
 		Pic.GetComponent<Image>().sprite = Sprite.Create (www.texture, new Rect (0, 0,www.texture.width, www.texture.height), new Vector2 (0, 0));
-		
+		}
 		}
 	
 	// Update is called once per frame
 	void Update () {
 		if(PlayerPrefs.GetString ("GAME_TYPE") != "practice"){
 			if (users_parent.transform.childCount > 0 && usersdetail_parent.transform.childCount > 0) {
-				for (int j = 0; j < users_parent.transform.childCount; j++) {
-					usersdetail_parent.transform.GetChild (j).GetChild (0).GetComponent<Image> ().sprite = users_parent.transform.GetChild (j).GetChild (0).gameObject.GetComponent<Image> ().sprite;
+				for (int j = 0; j < Mathf.Min (users_parent.transform.childCount, usersdetail_parent.transform.childCount); j++) {
+					usersdetail_parent.transform.GetChild (j).GetChild (0).GetChild (0).GetComponent<Image> ().sprite = users_parent.transform.GetChild (j).GetChild (0).GetChild (0).gameObject.GetComponent<Image> ().sprite;
 					// Buttons 3-8 are early five, top, middle, bottom, four corners and full
 					// house. They are only ever enabled, never disabled again.
 					if (users_parent.transform.GetChild (j).gameObject.GetComponent<UsersData> ().early_five == 1) {
@@ -71,8 +71,8 @@ public class UserDetails : MonoBehaviour {
 			}
 		}else{
 			if (users_parent.transform.childCount > 0 && usersdetail_parent.transform.childCount > 0) {
-				for (int j = 0; j < users_parent.transform.childCount; j++) {
-					usersdetail_parent.transform.GetChild (j).GetChild (0).GetComponent<Image> ().sprite = users_parent.transform.GetChild (j).GetChild (0).gameObject.GetComponent<Image> ().sprite;
+				for (int j = 0; j < Mathf.Min (users_parent.transform.childCount, usersdetail_parent.transform.childCount); j++) {
+					usersdetail_parent.transform.GetChild (j).GetChild (0).GetChild (0).GetComponent<Image> ().sprite = users_parent.transform.GetChild (j).GetChild (0).GetChild (0).gameObject.GetComponent<Image> ().sprite;
 					// In practice mode, the prizes come from table_num's local flags, which every
 					// row shares.
 					if (table_num.instance.pff == 1) {

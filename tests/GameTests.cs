@@ -62,6 +62,17 @@ public class GameTests : HostTest
     }
 
     [Fact]
+    public void OnlinePlayerPanel_APlayerJoiningAfterItIsBuilt()
+    {
+        EnterCashGame("_ticket1");
+        Do("wait 8");
+        Assert.Equal("Ticket 1", Text("usersdetail_parent/0/tickets"));
+        GameObject joined = Object.Instantiate(table_num.instance.user_prefab);
+        joined.transform.SetParent(table_num.instance.users_parent.transform, false);
+        Assert.DoesNotContain("UserDetails.Update", Do("wait 1"));
+    }
+
+    [Fact]
     public void OnlineClaim_WonOnce_ThenRefused()
     {
         EnterCashGame("_ticket2");

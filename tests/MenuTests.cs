@@ -161,14 +161,26 @@ public class MenuTests : HostTest
     [Fact]
     public void History_DateFilter()
     {
-        Do("type wd_chips 600", "click PayPal", "type wd_email a@b.c", "click PayPalSubmit", "click WidrawSubmit");
-        Do("click Transaction", "click GenerateFilterPanel", "click FilterOk");
-        Assert.Equal("Please Enter Start And End Date !", Text("response_text"));
-        System.DateTime today = System.DateTime.Now;
-        Do("pick SDay 1", "pick SMonth 1", "pick SYear " + (today.Year - 1979));
-        Do("pick EDay " + today.Day, "pick EMonth " + today.Month, "pick EYear " + (today.Year - 1979), "click FilterOk");
-        Assert.Equal(1, Host.Find("TransactionParent").transform.childCount);
-        Do("pick EYear " + (today.Year - 1980), "click FilterOk");
-        Assert.Equal(0, Host.Find("TransactionParent").transform.childCount);
+        // A culture that writes the year first: the end dates do not depend on it.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ja-JP");
+        try
+        {
+            Do("type wd_chips 600", "click PayPal", "type wd_email a@b.c", "click PayPalSubmit", "click WidrawSubmit");
+            Do("click Transaction", "click GenerateFilterPanel", "click FilterOk");
+            Assert.Equal("Please Enter Start And End Date !", Text("response_text"));
+            System.DateTime today = System.DateTime.Now;
+            Do("pick SDay 1", "pick SMonth 1", "pick SYear " + (today.Year - 1979));
+            Do("pick EDay " + today.Day, "pick EMonth " + today.Month, "pick EYear " + (today.Year - 1980), "click FilterOk");
+            Assert.Equal(0, Host.Find("TransactionParent").transform.childCount);
+            Do("pick EYear " + (today.Year - 1979), "click FilterOk");
+            Assert.Equal(1, Host.Find("TransactionParent").transform.childCount);
+            Do("pick SDay " + today.Day, "pick SMonth " + today.Month, "click FilterOk");
+            Assert.Equal(1, Host.Find("TransactionParent").transform.childCount);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 }

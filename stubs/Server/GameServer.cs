@@ -502,7 +502,7 @@ namespace Sfs2X.Server
             IEnumerable<Transaction> found = me.transactions;
             if (start != string.Empty || end != string.Empty)
             {
-                DateTime from = DateTime.ParseExact(start, "yyyy-M-d HH:mm:ss", CultureInfo.InvariantCulture).Date;
+                DateTime from = DateTime.ParseExact(start, "yyyy-M-d HH:mm:ss", CultureInfo.InvariantCulture);
                 DateTime to = DateTime.ParseExact(end, "yyyy-M-d HH:mm:ss", CultureInfo.InvariantCulture);
                 found = found.Where(t => t.date >= from && t.date <= to);
             }

@@ -149,7 +149,7 @@ namespace UnityEngine
     }
 
     // No network: done at once, with a blank 1x1 texture.
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -158,6 +158,16 @@ namespace UnityEngine
 
         public bool isDone { get { return true; } }
         public Texture2D texture { get; private set; }
+
+        public void Dispose() { }
+    }
+
+    public static class Mathf
+    {
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
     }
 
     // Waits scaled time: Time.timeScale 0 holds it.
