@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.U2D;
-using UnityEngine.Networking;
  
 /// <summary>
 /// Keeps a URL set in the inspector; OnGUI draws nothing.

@@ -344,15 +344,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.U2D
-{
-    // Empty: only there for the using in src/Demo.cs.
-    public class SpriteAtlas { }
-}
-
-namespace UnityEngine.Networking
-{
-    // Empty: only there for the using in src/Demo.cs.
-    public class UnityWebRequest { }
-}
