@@ -490,7 +490,7 @@ public class NetworkUtility : MonoBehaviour
         }
         for (int i = 0; i < rows.Size(); i++)
         {
-            GameObject row = Instantiate(m.TransactionPrefab) as GameObject;
+            GameObject row = Instantiate(m.TransactionPrefab);
             row.transform.SetParent(m.TransactionParent.transform, false);
             row.transform.GetChild(0).GetComponent<Text>().text = rows.GetSFSObject(i).GetUtfString("date");
             row.transform.GetChild(1).GetComponent<Text>().text = rows.GetSFSObject(i).GetUtfString("text");
@@ -503,7 +503,7 @@ public class NetworkUtility : MonoBehaviour
         for (int i = 0; i < users.Size(); i++)
         {
             SFSObject user = users.GetSFSObject(i);
-            GameObject row = Instantiate(table_num.instance.user_prefab) as GameObject;
+            GameObject row = Instantiate(table_num.instance.user_prefab);
             row.transform.SetParent(table_num.instance.users_parent.transform, false);
             UsersData data = row.GetComponent<UsersData>();
             data.uid = user.GetUtfString("user_id");
@@ -560,7 +560,7 @@ public class NetworkUtility : MonoBehaviour
         t.Loader_panel.SetActive(false);
         for (int i = 0; i < players.Size(); i++)
         {
-            GameObject row = Instantiate(t.result_prefab) as GameObject;
+            GameObject row = Instantiate(t.result_prefab);
             row.transform.SetParent(t.result_parent.transform, false);
             row.transform.GetChild(1).GetComponent<Text>().text = players.GetSFSObject(i).GetUtfString("name");
             row.transform.GetChild(2).GetComponent<Text>().text = players.GetSFSObject(i).GetUtfString("prizes");

@@ -112,7 +112,7 @@ public class UserDetails : MonoBehaviour {
 		if(PlayerPrefs.GetString("GAME_TYPE")!="practice")
 		{
 				foreach (Transform child in users_parent.transform) {
-				GameObject usersdetail_obj = Instantiate(usersdetail_prefab) as GameObject;
+				GameObject usersdetail_obj = Instantiate(usersdetail_prefab);
 				usersdetail_obj.transform.SetParent(usersdetail_parent.transform,false);
 				usersdetail_obj.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = child.GetChild(0).GetChild(0).gameObject.GetComponent<Image>().sprite;
 				usersdetail_obj.transform.GetChild(1).GetComponent<Text>().text = child.GetChild(1).gameObject.GetComponent<Text>().text;
@@ -143,7 +143,7 @@ public class UserDetails : MonoBehaviour {
 
 		}else{
 				foreach (Transform child in users_parent.transform) {
-				GameObject usersdetail_obj1 = Instantiate(usersdetail_prefab) as GameObject;
+				GameObject usersdetail_obj1 = Instantiate(usersdetail_prefab);
 				usersdetail_obj1.transform.SetParent(usersdetail_parent.transform,false);
 				usersdetail_obj1.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = child.GetChild(0).GetChild(0).gameObject.GetComponent<Image>().sprite;
 				usersdetail_obj1.transform.GetChild(1).GetComponent<Text>().text = child.GetChild(1).gameObject.GetComponent<Text>().text;

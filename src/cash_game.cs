@@ -85,7 +85,7 @@ public class cash_game : MonoBehaviour
         }
         foreach (CashGameModel item in NetworkUtility.Instance.cashGameDataAl)
         {
-            GameObject cash = Instantiate(cash_player) as GameObject;
+            GameObject cash = Instantiate(cash_player);
             var cg = cash.GetComponent<CashGameRow>();
             cash.transform.SetParent(cash_Parent.transform, false);
             cg.bet.text = "" + item.gbet;
@@ -133,7 +133,7 @@ public class cash_game : MonoBehaviour
             // This is declared inside the loop, so each click handler captures its own plan rather
             // than the last one.
             ChipPlanModel chipPlanData = (ChipPlanModel)NetworkUtility.Instance.chipPlanDataAl[i];
-            GameObject cash = Instantiate(ChipsPlan_player) as GameObject;
+            GameObject cash = Instantiate(ChipsPlan_player);
             cash.transform.SetParent(ChipsPlan_Parent.transform, false);
             // The prefab's child order is fixed: 0 is the id, 1 the chips and 2 the price.
             cash.transform.GetChild(0).gameObject.GetComponent<Text>().text = "" + chipPlanData.p_id;//ID

@@ -79,7 +79,7 @@ public class table_num : MonoBehaviour
         // _wait rely on exactly 90 children at these indices.
         for (int i = 1; i <= 90; i++)
         {
-            GameObject instantiated_table = Instantiate(_table_prefabs) as GameObject;
+            GameObject instantiated_table = Instantiate(_table_prefabs);
             instantiated_table.transform.SetParent(_table_parent, false);
 
             instantiated_table.transform.GetChild(0).gameObject.GetComponent<Text>().text = "" + i;
@@ -294,7 +294,7 @@ public class table_num : MonoBehaviour
                         Debug.Log("ewrewewrw");
                         Over_popup.SetActive(true);
                         stop = true;
-                        GameObject newCreated_user = Instantiate(result_prefab) as GameObject;
+                        GameObject newCreated_user = Instantiate(result_prefab);
                         newCreated_user.transform.SetParent(result_parent.transform, false);
                         resultImage = newCreated_user.transform.GetChild(0).GetChild(0).gameObject;
                         newCreated_user.transform.GetChild(1).gameObject.GetComponent<Text>().text = PlayerPrefs.GetString("first_name");

@@ -41,7 +41,7 @@ public class tickets : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		for (int c = 0; c < 27;c++){
-			GameObject Game_obj = Instantiate(_game_prefabs) as GameObject;
+			GameObject Game_obj = Instantiate(_game_prefabs);
 			
 			Game_obj.transform.SetParent(_game_parent,false);
 		}

@@ -30,7 +30,7 @@ public class tournament : MonoBehaviour
         }
         foreach (CashGameModel item in NetworkUtility.Instance.tournamentDataAl)
         {
-            GameObject row = Instantiate(tournament_player) as GameObject;
+            GameObject row = Instantiate(tournament_player);
             row.transform.SetParent(tournament_Parent.transform, false);
             row.transform.GetChild(0).GetComponent<Text>().text = "" + item.p_id;
             row.transform.GetChild(1).GetComponent<Text>().text = item.cgtot_users + "/" + item.cgmplayer;
