@@ -70,7 +70,6 @@ public class BallMove : MonoBehaviour
         }
         else if (PlayerPrefs.GetString("GAME_TYPE") == "tournament")
         {
-            int index = NetworkUtility.Instance.randomNumberTournamentAL.Count - 1;
             for (int i = 0; i < 90; i++)
             {
                 for (int j = 0; j < NetworkUtility.Instance.randomNumberTournamentAL.Count ; j++)

@@ -3,10 +3,6 @@ using UnityEngine;
 public class GameEnter : MonoBehaviour {
     public JoinCashGame joinCashGame;
 
-    public GameEnter() {
-        
-    }
-
     // Use this for initialization
     void Start () {
 		
