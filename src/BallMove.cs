@@ -153,9 +153,9 @@ public class BallMove : MonoBehaviour
                         j = -1;
                     }
                 }
-                // count reaches 90 only after a full pass with no match, which means r has not
-                // been drawn yet.
-                if (count >= 90 )
+                // count reaches the length of num_array only after a full pass with no match, which
+                // means r has not been drawn yet.
+                if (count >= num_array.Length)
                 {
                     count = 0;
                     table_num.instance.countdown_num = string.Empty + r;

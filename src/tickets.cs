@@ -143,15 +143,15 @@ public class tickets : MonoBehaviour {
 						if (q == 1) {
 							int rand1 = UnityEngine.Random.Range (1, 11); //Range for all cloumns
 							count =0;
-							// Count reaches 45 only when rand1 appears nowhere in num_array. Empty
-							// slots hold 0, and 0 is never drawn.
+							// Count reaches the length of num_array only when rand1 appears nowhere
+							// in it. Empty slots hold 0, and 0 is never drawn.
 							for(int e =0; e< num_array.Length;e++)
 							{	if(num_array[e] != rand1)
 								{
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand1;
 								array_val++;
@@ -176,7 +176,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand2;
 								array_val++;
@@ -199,7 +199,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand3;
 								array_val++;
@@ -221,7 +221,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand4;
 								array_val++;
@@ -243,7 +243,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand5;
 								array_val++;
@@ -265,7 +265,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand6;
 								array_val++;
@@ -287,7 +287,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand7;
 								array_val++;
@@ -309,7 +309,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand8;
 								array_val++;
@@ -331,7 +331,7 @@ public class tickets : MonoBehaviour {
 									count ++;
 								}
 							}
-							if(count >=45)
+							if(count >=num_array.Length)
 							{
 								num_array[array_val] = rand9;
 								array_val++;
