@@ -447,20 +447,20 @@ public class MenuScript : MonoBehaviour
 
     public void EndDateGenerater()
     {
-        string z = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        string now = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         string m, d, y;
-        if (z.Length == 20)
+        if (now.Length == 20)
         {
-            d = z.Substring(0, 1);
-            m = z.Substring(2, 2);
-            y = z.Substring(5, 4);
+            d = now.Substring(0, 1);
+            m = now.Substring(2, 2);
+            y = now.Substring(5, 4);
         }
         else
         {
-            d = z.Substring(0, 2);
-            m = z.Substring(3, 2);
-            y = z.Substring(6, 4);
+            d = now.Substring(0, 2);
+            m = now.Substring(3, 2);
+            y = now.Substring(6, 4);
         }
 
 

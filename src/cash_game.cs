@@ -133,13 +133,13 @@ public class cash_game : MonoBehaviour
             // This is declared inside the loop, so each click handler captures its own plan rather
             // than the last one.
             ChipPlanModel chipPlanData = (ChipPlanModel)NetworkUtility.Instance.chipPlanDataAl[i];
-            GameObject cash = Instantiate(ChipsPlan_player);
-            cash.transform.SetParent(ChipsPlan_Parent.transform, false);
+            GameObject planRow = Instantiate(ChipsPlan_player);
+            planRow.transform.SetParent(ChipsPlan_Parent.transform, false);
             // The prefab's child order is fixed: 0 is the id, 1 the chips and 2 the price.
-            cash.transform.GetChild(0).gameObject.GetComponent<Text>().text = "" + chipPlanData.p_id;//ID
-            cash.transform.GetChild(1).gameObject.GetComponent<Text>().text = "" + chipPlanData.chips;
-            cash.transform.GetChild(2).gameObject.GetComponent<Text>().text = "" + chipPlanData.price;
-            cash.gameObject.GetComponent<Button>().onClick.AddListener(() =>
+            planRow.transform.GetChild(0).gameObject.GetComponent<Text>().text = "" + chipPlanData.p_id;//ID
+            planRow.transform.GetChild(1).gameObject.GetComponent<Text>().text = "" + chipPlanData.chips;
+            planRow.transform.GetChild(2).gameObject.GetComponent<Text>().text = "" + chipPlanData.price;
+            planRow.gameObject.GetComponent<Button>().onClick.AddListener(() =>
             {
                 // Hides the ancestor three levels above the list container before the purchase
                 // starts.

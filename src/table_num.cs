@@ -299,33 +299,33 @@ public class table_num : MonoBehaviour
                         resultImage = newCreated_user.transform.GetChild(0).GetChild(0).gameObject;
                         newCreated_user.transform.GetChild(1).gameObject.GetComponent<Text>().text = PlayerPrefs.GetString("first_name");
                         newCreated_user.transform.GetChild(3).gameObject.GetComponent<Text>().text = "Completed :";
-                        string st = string.Empty;
+                        string prizes = string.Empty;
                         if (pff == 1)
                         {
-                            st += "Early Five ";
+                            prizes += "Early Five ";
                         }
                         if (ptl == 1)
                         {
-                            st += "Top Line ";
+                            prizes += "Top Line ";
                         }
                         if (pml == 1)
                         {
-                            st += "Middle Line ";
+                            prizes += "Middle Line ";
                         }
                         if (pbl == 1)
                         {
-                            st += "Bottom Line ";
+                            prizes += "Bottom Line ";
                         }
                         if (pfc == 1)
                         {
-                            st += "Four Corner ";
+                            prizes += "Four Corner ";
                         }
                         if (pfh == 1)
                         {
-                            st += "Full House ";
+                            prizes += "Full House ";
 
                         }
-                        newCreated_user.transform.GetChild(2).gameObject.GetComponent<Text>().text = st;
+                        newCreated_user.transform.GetChild(2).gameObject.GetComponent<Text>().text = prizes;
 
 
 
