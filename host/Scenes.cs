@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The scenes as their files would hold them, built in code. Objects are named after the field
 /// that holds them, buttons after the handler they call; the objects whose children the code
-/// indexes follow the child orders of shared/DESIGN.md.
+/// indexes follow the child orders that the scripts read.
 /// </summary>
 public static class Scenes
 {
